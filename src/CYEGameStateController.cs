@@ -673,7 +673,7 @@ public class CYEGameStateController : MonoBehaviour
 			return Path.Combine(_dir_, userDir);
 		}
 
-		return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), userDir);
+		return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.DoNotVerify), userDir);
 	}
 	#endregion
 

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class CYECameraController : MonoBehaviour {
+	public float Multiplier = 1.0f;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+public class CYEFontController : MonoBehaviour {
+
+	[Serializable]
+	public class FontPreset {
+	}
+}

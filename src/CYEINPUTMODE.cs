@@ -1,0 +1,5 @@
+public enum CYEINPUTMODE {
+	ITEMS,
+	SETUPPHASE,
+	GAME
+}

@@ -1,0 +1,2 @@
+public class CYEInputModeItems : CYEInputModeBase {
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class CYELoadingScreenUI : MonoBehaviour {
+
+	static CYELoadingScreenUI Instance;
+
+	public static CYELoadingScreenUI Get() {
+		return Instance;
+	}
+
+	void Awake() {
+		Instance = this;
+	}
+
+	public void FateToScene(string sceneName, bool fadeIn) {
+		Application.LoadLevel(sceneName);
+	}
+}

@@ -1,0 +1,4 @@
+public enum CYE_PLAYER {
+	PLAYER1,
+	PLAYER2
+}
