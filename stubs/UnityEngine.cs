@@ -50,8 +50,7 @@ namespace UnityEngine
 		{
 			if (!o) return;
 			o.destroyed = true;
-			GameObject go = o as GameObject;
-			if (go != null)
+			if (o is GameObject go)
 			{
 				GameObject.Scene.Remove(go);
 				foreach (Component c in go.components) c.destroyed = true;
