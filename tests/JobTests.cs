@@ -199,6 +199,8 @@ public class JobTests : GameTest {
 	[Fact]
 	public void APadButtonTakesThePadAndAClickGivesTheMouseBack() {
 		Example.BuildBattleScene();
+		GameObject padHint = new GameObject("PadHint");
+		new GameObject("PadObjects").AddComponent<CYEForGamePadObjectsActivator>().Objects.Add(padHint);
 		Frames(1);
 		CYEHumanArmyController player1 = CYEWorldController.Get().HumanArmyControllers.First(a => a.Player == CYE_PLAYER.PLAYER1);
 		Input.SetJoystickNames("Xbox One Pad");
@@ -210,6 +212,7 @@ public class JobTests : GameTest {
 		Assert.Equal("P1_", pad.InputPrefix);
 		Assert.Equal(CYEPadController.EGamepadType.XBOX360, pad.GamepadType);
 		Assert.True(CYEGameStateController.Get().WasGamePadOn);
+		Assert.True(padHint.activeSelf);
 
 		player1.ChangePlayer(CYE_PLAYER.PLAYER2);
 		Assert.Equal(CYE_PLAYER.PLAYER2, pad.Player);
@@ -221,6 +224,7 @@ public class JobTests : GameTest {
 
 		Assert.IsType<CYEMouseKeyboardInputController>(player1.InputController);
 		Assert.False(CYEGameStateController.Get().WasGamePadOn);
+		Assert.False(padHint.activeSelf);
 	}
 
 	[Fact]
