@@ -30,7 +30,6 @@ namespace ATAchievements
 
 		public void SetSteps(string id, int steps)
 		{
-			Record(id).Type = Achievement.TYPE.INCREMENTAL;
 			Record(id).CurrentSteps = steps;
 		}
 

@@ -91,13 +91,7 @@ namespace UnityEngine
 
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in GameObject.Scene.Where(g => g.activeSelf))
-			{
-				if (go is T) found.Add(go as T);
-				found.AddRange(go.components.OfType<T>());
-			}
-			return found.ToArray();
+			return GameObject.Scene.Where(go => go.activeSelf).SelectMany(go => go.components.OfType<T>()).ToArray();
 		}
 	}
 
@@ -354,7 +348,7 @@ namespace UnityEngine
 
 		public static string[] GetJoystickNames()
 		{
-			return (string[])joystickNames.Clone();
+			return joystickNames;
 		}
 
 		public static bool GetMouseButtonDown(int button)
