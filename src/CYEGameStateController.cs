@@ -592,7 +592,7 @@ public class CYEGameStateController : MonoBehaviour
 			return false;
 
 
-		FileStream fs = File.Open(fileName_L, FileMode.Open);  
+		using FileStream fs = File.Open(fileName_L, FileMode.Open);  
 		
 		if (fs == null || !fs.CanRead) return false;
 
@@ -645,6 +645,11 @@ public class CYEGameStateController : MonoBehaviour
 		{
 			File.Delete(fileName_L);
 		}
+
+		// The cloud callbacks are detached, so this destroyed controller no longer merges and saves.
+		Cloud.OnNewCloudValues -= new UnityEngine.Events.UnityAction<string[]>(OnNewCloudValues);
+		Cloud.OnCloudLoadComplete -= new UnityEngine.Events.UnityAction<bool>(OnCloudLoadComplete);
+		Cloud.OnSignedInChanged -= new UnityEngine.Events.UnityAction<bool>(OnSignedInChanged);
 
 		// Once destroyed, Instance compares equal to null, so the next Get() rebuilds from the
 		// prefab. With the file gone, LoadState leaves the prefab's State in place.

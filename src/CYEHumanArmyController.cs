@@ -292,8 +292,8 @@ public class CYEHumanArmyController : CYEArmyController {
 					}
 				}
 
-				if (InputController != null) {
-					// Start reads these back in the next scene to reclaim the same pad.
+				if (InputController != null && Player == CYE_PLAYER.PLAYER1) {
+					// Start reads Player1's choice back in the next scene to reclaim the same pad.
 					CYEGameStateController.Get().WasGamePadOn = InputController.GetType() == typeof(CYEPadController);
 
 					if (CYEGameStateController.Get().WasGamePadOn) {

@@ -61,16 +61,27 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void ResetGameDeletesTheSaveAndTheNextGetStartsAgain() {
+		Application.platform = RuntimePlatform.Android;
+		Application.persistentDataPath = Home + "/files";
+		Cloud.SignIn("player");
 		CYEGameStateController controller = CYEGameStateController.Get();
 		controller.State.VisitedCampaigns.Add(Campaign("campaign_part1"));
+		controller.ForceSaveInCloud = true;
 		controller.SaveState();
+		string cloudSave = Cloud.Stored["player"];
+		string saveFile = SaveFile;
 
 		Assert.True(controller.ResetGame());
 
-		Assert.False(File.Exists(SaveFile));
+		Assert.False(File.Exists(saveFile));
 		Assert.False(controller);
 		Assert.NotSame(controller, CYEGameStateController.Get());
 		Assert.Empty(CYEGameStateController.Get().State.VisitedCampaigns);
+
+		Cloud.Stored["player"] = cloudSave;
+		Cloud.Storage.Load();
+		Assert.Single(CYEGameStateController.Get().State.VisitedCampaigns);
+		Assert.Empty(controller.State.VisitedCampaigns);
 	}
 
 	[Fact]
