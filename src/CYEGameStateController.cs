@@ -123,9 +123,9 @@ public class CYEGameStateController : MonoBehaviour
 					{
 						if (Instance.ShowCloudDebug) Debug.Log("Prepare cloud storage");
 						
-						Cloud.OnNewCloudValues += new UnityEngine.Events.UnityAction<string[]>(Instance.OnNewCloudValues);
-						Cloud.OnCloudLoadComplete += new UnityEngine.Events.UnityAction<bool>(Instance.OnCloudLoadComplete);
-						Cloud.OnSignedInChanged += new UnityEngine.Events.UnityAction<bool>(Instance.OnSignedInChanged);
+						Cloud.OnNewCloudValues += Instance.OnNewCloudValues;
+						Cloud.OnCloudLoadComplete += Instance.OnCloudLoadComplete;
+						Cloud.OnSignedInChanged += Instance.OnSignedInChanged;
 						Cloud.Storage.Load();
 
 					}
@@ -363,11 +363,8 @@ public class CYEGameStateController : MonoBehaviour
 	{
 		Debug.Log("=== SaveState() ===");
 
-		CYEGameState _GS = GameState;
-
-
 		// Every save is stamped with local DateTime.Now ticks, in 100 ns units.
-		_GS.ModifiedTime = System.DateTime.Now.Ticks;
+		GameState.ModifiedTime = System.DateTime.Now.Ticks;
 
 		// Kill achievements are pushed at most once per 30 s countdown, not on every save.
 		if(AchieveThat.Get() && TimeToNextUpdateTotalKillsCount <= 0)
@@ -396,9 +393,8 @@ public class CYEGameStateController : MonoBehaviour
 
 		XmlSerializer xmlSerializer_L = new XmlSerializer(typeof(CYEGameState));
 
-		System.Text.Encoding encoding1Bye_L = System.Text.Encoding.GetEncoding("UTF-8");
 		// append is false, so each save replaces the whole file.
-		StreamWriter streamWriter_L = new StreamWriter(fileName_L, false, encoding1Bye_L);
+		StreamWriter streamWriter_L = new StreamWriter(fileName_L, false, System.Text.Encoding.GetEncoding("UTF-8"));
 		xmlSerializer_L.Serialize(streamWriter_L, GameState);
 		
 		streamWriter_L.Flush();
@@ -647,9 +643,9 @@ public class CYEGameStateController : MonoBehaviour
 		}
 
 		// The cloud callbacks are detached, so this destroyed controller no longer merges and saves.
-		Cloud.OnNewCloudValues -= new UnityEngine.Events.UnityAction<string[]>(OnNewCloudValues);
-		Cloud.OnCloudLoadComplete -= new UnityEngine.Events.UnityAction<bool>(OnCloudLoadComplete);
-		Cloud.OnSignedInChanged -= new UnityEngine.Events.UnityAction<bool>(OnSignedInChanged);
+		Cloud.OnNewCloudValues -= OnNewCloudValues;
+		Cloud.OnCloudLoadComplete -= OnCloudLoadComplete;
+		Cloud.OnSignedInChanged -= OnSignedInChanged;
 
 		// Once destroyed, Instance compares equal to null, so the next Get() rebuilds from the
 		// prefab. With the file gone, LoadState leaves the prefab's State in place.
@@ -669,13 +665,13 @@ public class CYEGameStateController : MonoBehaviour
 		// "/x/y/files" becomes "/x/y/Crush Your Enemies". The path must contain a '/'.
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			string _dir_ = Application.persistentDataPath;
+			string dir = Application.persistentDataPath;
 			
-			int slashIndex_L = _dir_.LastIndexOf('/');
+			int slashIndex_L = dir.LastIndexOf('/');
 			
-			_dir_ = _dir_.Substring(0, slashIndex_L);
+			dir = dir.Substring(0, slashIndex_L);
 			
-			return Path.Combine(_dir_, userDir);
+			return Path.Combine(dir, userDir);
 		}
 
 		return Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.DoNotVerify), userDir);
@@ -859,7 +855,6 @@ public class CYEGameStateController : MonoBehaviour
 			
 			
 			//-- EDITOR DETECT CAMPAIGN
-			CYECampaignDescription editorCampaign = null;
 			string defaultUnknownCampaignNameID = "none_campaign_map";
 
 			bool findByBattle = false;
@@ -1004,11 +999,11 @@ public class CYEGameStateController : MonoBehaviour
 							{
 								foreach (CYECampaignState visitedCampaign_L in GameState.VisitedCampaigns)
 								{
-									foreach (CYEBattleState _visitedBattle_L in visitedCampaign_L.VisitedBattles)
+									foreach (CYEBattleState visitedBattle_L in visitedCampaign_L.VisitedBattles)
 									{
-										if (_visitedBattle_L.NameID == campaignDescription_L.RequiredWinBattleToFinish.name)
+										if (visitedBattle_L.NameID == campaignDescription_L.RequiredWinBattleToFinish.name)
 										{
-											if (_visitedBattle_L.WasWon)
+											if (visitedBattle_L.WasWon)
 											{
 												if (!campaignState_L.IsFinished)
 												{
@@ -1139,14 +1134,10 @@ public class CYEGameStateController : MonoBehaviour
 		if (SceneToLoad != string.Empty)
 		{
 
-			bool WasPlayBattle_L = false;
 			bool WasWon_L = false;
-			
-			bool WasCampaignFind_L = false;
 			
 			if (CYEGameStateController.Get().CurrentCampaign != null)
 			{
-				WasCampaignFind_L = true;
 				VisitedCampaignScene_L = CYEGameStateController.Get().CurrentCampaign.NameID;
 
 				CYEGameStateController.Get().LastActiveCampaignMapNameID = VisitedCampaignScene_L;
@@ -1155,7 +1146,6 @@ public class CYEGameStateController : MonoBehaviour
 				{
 					if (visitedBattle_L != null && visitedBattle_L.NameID == SceneToLoad)
 					{
-						WasPlayBattle_L = true;
 						WasWon_L = visitedBattle_L.WasWon;
 						break;
 					}
@@ -1167,14 +1157,12 @@ public class CYEGameStateController : MonoBehaviour
 				{
 					if (visitedCampaign_L != null && visitedCampaign_L.NameID == storyMapScene)
 					{
-						WasCampaignFind_L = true;
 						VisitedCampaignScene_L = visitedCampaign_L.NameID;
 
 						foreach (CYEBattleState visitedBattle_L in visitedCampaign_L.VisitedBattles)
 						{
 							if (visitedBattle_L != null && visitedBattle_L.NameID == SceneToLoad)
 							{
-								WasPlayBattle_L = true;
 								WasWon_L = visitedBattle_L.WasWon;
 								break;
 							}
