@@ -1178,7 +1178,7 @@ public class CYEGameStateController : MonoBehaviour
 			{
 				if (CYELoadingScreenUI.Get())
 				{
-					CYELoadingScreenUI.Get().FateToScene(SceneToLoad, false);
+					CYELoadingScreenUI.Get().FadeToScene(SceneToLoad, false);
 				}
 				else
 				{
@@ -1195,7 +1195,7 @@ public class CYEGameStateController : MonoBehaviour
 
 		if (CYELoadingScreenUI.Get())
 		{
-			CYELoadingScreenUI.Get().FateToScene(storyMapScene, false);
+			CYELoadingScreenUI.Get().FadeToScene(storyMapScene, false);
 		}
 		else
 		{

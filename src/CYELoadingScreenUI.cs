@@ -12,7 +12,7 @@ public class CYELoadingScreenUI : MonoBehaviour {
 		Instance = this;
 	}
 
-	public void FateToScene(string sceneName, bool fadeIn) {
+	public void FadeToScene(string sceneName, bool fadeIn) {
 		Application.LoadLevel(sceneName);
 	}
 }
