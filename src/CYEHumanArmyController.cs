@@ -109,20 +109,20 @@ public class CYEHumanArmyController : CYEArmyController {
 			}
 
 			if (HumanArmyControllers != null) {
-				foreach (CYEHumanArmyController es in HumanArmyControllers) {
-					if ((es != null) && es.enabled && es.InputController != null) {
-						if (es.Player == CYE_PLAYER.PLAYER1) {
+				foreach (CYEHumanArmyController humanArmyController in HumanArmyControllers) {
+					if ((humanArmyController != null) && humanArmyController.enabled && humanArmyController.InputController != null) {
+						if (humanArmyController.Player == CYE_PLAYER.PLAYER1) {
 							isPlayer1Here = true;
 						}
 
-						if (es.InputController.GetType() == typeof(CYEPadController)) {
-							if (InputController == es.InputController) {
+						if (humanArmyController.InputController.GetType() == typeof(CYEPadController)) {
+							if (InputController == humanArmyController.InputController) {
 								CurrentIsPad = true;
 							}
 							else {
 								// Pads held by other players are removed, so two players never
 								// claim the same pad.
-								PadIDs.Remove(((CYEPadController)es.InputController).PadID);
+								PadIDs.Remove(((CYEPadController)humanArmyController.InputController).PadID);
 							}
 						}
 					}
