@@ -55,9 +55,9 @@ namespace UnityEngine
 				GameObject.Scene.Remove(go);
 				foreach (Component c in go.components) c.destroyed = true;
 			}
-			else if (o is Component)
+			else if (o is Component component)
 			{
-				((Component)o).gameObject.components.Remove((Component)o);
+				component.gameObject.components.Remove(component);
 			}
 		}
 
@@ -215,7 +215,7 @@ namespace UnityEngine
 		internal static void Wake(Component c)
 		{
 			Call(c, "Awake");
-			if (c && c is Behaviour && ((Behaviour)c).enabled && c.gameObject.activeSelf) Call(c, "OnEnable");
+			if (c && c is Behaviour behaviour && behaviour.enabled && c.gameObject.activeSelf) Call(c, "OnEnable");
 		}
 
 		/// <summary>
